@@ -10,6 +10,7 @@ public class GamePresenter : MonoBehaviour
 
     private ShopComponent shop;
     private PlayerController player;
+    private bool stopGame;
 
     private void Start()
     {
@@ -59,6 +60,35 @@ public class GamePresenter : MonoBehaviour
     {
         // Chest payout comes from level settings, truncated to an integer.
         coins += (int)GlobalController.instance.levelSettings.chestCoinsAmount;
+        Messenger.Broadcast("refreshScore");
+    }
+
+    /// <summary>
+    /// The run's coins go into the saved total once, when the run ends.
+    /// </summary>
+    private void StopGame()
+    {
+        if (!stopGame)
+        {
+            stopGame = true;
+            SaveCoins(coins);
+        }
+    }
+
+    /// <summary>
+    /// A finished double-coins video doubles the run's coins; the added half is saved too.
+    /// </summary>
+    private void DoublePoints()
+    {
+        SaveCoins(coins);
+        coins *= 2;
+        Messenger.Broadcast("refreshScore");
+    }
+
+    private void SaveCoins(int amount)
+    {
+        PlayerGameSettings.Instance.TotalScore += amount;
+        PlayerGameSettings.Instance.SaveToJSON(Application.persistentDataPath + "/settings.json");
     }
 
     private void OnEnable()
@@ -66,11 +96,15 @@ public class GamePresenter : MonoBehaviour
         Messenger.AddListener("addScore", AddScore);
         Messenger.AddListener("addCoin", AddCoin);
         Messenger.AddListener("chestCollected", Chest);
+        Messenger.AddListener("stopGame", StopGame);
+        Messenger.AddListener("doublePoints", DoublePoints);
     }
     private void OnDisable()
     {
         Messenger.RemoveListener("addScore", AddScore);
         Messenger.RemoveListener("addCoin", AddCoin);
         Messenger.RemoveListener("chestCollected", Chest);
+        Messenger.RemoveListener("stopGame", StopGame);
+        Messenger.RemoveListener("doublePoints", DoublePoints);
     }
 }

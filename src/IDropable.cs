@@ -1,0 +1,7 @@
+/// <summary>
+/// Something a tower can hold, picked by its percent chance.
+/// </summary>
+public interface IDropable
+{
+    int GetDropChance();
+}
