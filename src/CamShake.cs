@@ -41,7 +41,7 @@ public class CamShake : MonoBehaviour
             {
                 // The camera eases toward a random jittered point each frame while z stays at the
                 // rest depth.
-                camTransform.position = Vector3.Lerp(camTransform.position, new Vector3((camTransform.position.x + UnityEngine.Random.insideUnitSphere.x) * shakeAmount, (camTransform.position.y + UnityEngine.Random.insideUnitSphere.y) * shakeAmount, originalPosition.z), Time.deltaTime * 3f);
+                camTransform.position = Vector3.Lerp(camTransform.position, new Vector3(camTransform.position.x + UnityEngine.Random.insideUnitSphere.x * shakeAmount, camTransform.position.y + UnityEngine.Random.insideUnitSphere.y * shakeAmount, originalPosition.z), Time.deltaTime * 3f);
                 shakeDuration -= Time.deltaTime;
             }
             else

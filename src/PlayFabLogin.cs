@@ -15,7 +15,7 @@ public class PlayFabLogin : MonoBehaviour
             PlayFabSettings.TitleId = "YOUR_TITLE_ID";
         }
         // CreateAccount makes a login with an unknown device id register a new account.
-        var request = new LoginWithAndroidDeviceIDRequest { AndroidDeviceId = "GettingStartedGuide", CreateAccount = true};
+        var request = new LoginWithAndroidDeviceIDRequest { AndroidDeviceId = SystemInfo.deviceUniqueIdentifier, CreateAccount = true};
         PlayFabClientAPI.LoginWithAndroidDeviceID(request, OnLoginSuccess, OnLoginFailure);
     }
 

@@ -193,8 +193,7 @@ public class ShopComponent : MonoBehaviour
     {
         int index = skins[i].skinIndex;
         int price = skins[i].coinPrice;
-        // The coin overlay reuses the video lock prefab, with a coin price label added.
-        GameObject lockButton = (GameObject)Instantiate(lockVidButton, buttonList[i].transform);
+        GameObject lockButton = (GameObject)Instantiate(lockCoinButton, buttonList[i].transform);
         lockButton.GetComponent<Button>().onClick.AddListener(() => UnlockByCoins(price,index));
         GameObject t = Instantiate(coinUnlockText, lockButton.transform);
         t.GetComponent<Text>().text = (PlayerGameSettings.Instance.CoinUnlock[i]).ToString() + " Coins";
@@ -282,13 +281,12 @@ public class ShopComponent : MonoBehaviour
             Destroy(instPans[i]);
         }
         instPans.Clear();
-        // Slots are appended here, not reset, so each cleanup grows these lists beyond the skin
-        // count.
+        // Slots are reset, not appended, so the lists keep the skin count.
         for (int i = 0; i < skins.Length; i++)
         {
-            buttonList.Add(null);
-            lockCoinBut.Add(null);
-            lockVidBut.Add(null);
+            buttonList[i] = null;
+            lockCoinBut[i] = null;
+            lockVidBut[i] = null;
         }
         // Returns the scroll view to its start position for the next redraw.
         scrollViewContent.GetComponent<RectTransform>().anchoredPosition = Vector2.zero;

@@ -16,20 +16,21 @@ public class shaderAnimation : MonoBehaviour
     }
 
     /// <summary>
-    /// Shows each texture for frameTime seconds and then starts over by waiting on a new Animate.
+    /// Shows each texture for frameTime seconds and then starts over.
     /// This loops until StopGame stops all coroutines.
     /// </summary>
     IEnumerator Animate()
     {
-        for (int i = 0; i < sprites.Length; i++)
+        while (true)
         {
-            // Renderer.material gives this renderer its own material copy, so other objects are
-            // not affected.
-            rend.material.SetTexture("Texture_992A950", sprites[i]);
-            yield return new WaitForSeconds(frameTime);
+            for (int i = 0; i < sprites.Length; i++)
+            {
+                // Renderer.material gives this renderer its own material copy, so other objects are
+                // not affected.
+                rend.material.SetTexture("Texture_992A950", sprites[i]);
+                yield return new WaitForSeconds(frameTime);
+            }
         }
-
-        yield return StartCoroutine(Animate());
     }
 
     private void StopGame()

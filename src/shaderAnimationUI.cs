@@ -21,12 +21,13 @@ public class shaderAnimationUI : MonoBehaviour
     /// </summary>
     IEnumerator Animate()
     {
-        for (int i = 0; i < sprites.Length; i++)
+        while (true)
         {
-            rend.material.SetTexture("Texture_992A950", sprites[i]);
-            yield return new WaitForSeconds(frameTime);
+            for (int i = 0; i < sprites.Length; i++)
+            {
+                rend.material.SetTexture("Texture_992A950", sprites[i]);
+                yield return new WaitForSeconds(frameTime);
+            }
         }
-
-        yield return StartCoroutine(Animate());
     }
 }

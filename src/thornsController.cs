@@ -70,7 +70,8 @@ public class thornsController : MonoBehaviour
 
     private void StopGame()
     {      
-        // Halts the thorns wherever they are; the timer stays paused if a coroutine was running.
+        // Halts the thorns wherever they are and stops the timer, so no new rise starts.
+        countTime = false;
         StopAllCoroutines();
     }
 

@@ -123,6 +123,12 @@ namespace UnityEngine
             Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.DoNotVerify), "tower-hop");
     }
 
+    public static class SystemInfo
+    {
+        /// <summary>This machine's own identifier, so each machine signs in as its own device.</summary>
+        public static string deviceUniqueIdentifier => Environment.MachineName;
+    }
+
     public class TextAsset : Object
     {
         public TextAsset(string text) { this.text = text; }

@@ -22,7 +22,8 @@ namespace PlayFab
     {
         /// <summary>Each title's data by title id, as its dashboard holds it.</summary>
         public static readonly Dictionary<string, Dictionary<string, string>> TitleData = new Dictionary<string, Dictionary<string, string>>();
-        private static readonly HashSet<string> accounts = new HashSet<string>();
+        /// <summary>Each account as "title/device id", as the dashboard lists them.</summary>
+        public static readonly HashSet<string> Accounts = new HashSet<string>();
         private static string signedInTitle;
 
         public static void LoginWithAndroidDeviceID(LoginWithAndroidDeviceIDRequest request, Action<LoginResult> resultCallback,
@@ -33,13 +34,13 @@ namespace PlayFab
             string account = title + "/" + request.AndroidDeviceId;
             string error = string.IsNullOrEmpty(title) ? "no title id is set"
                 : !TitleData.ContainsKey(title) ? "title " + title + " does not exist"
-                : !accounts.Contains(account) && !request.CreateAccount ? "user not found" : null;
+                : !Accounts.Contains(account) && !request.CreateAccount ? "user not found" : null;
             if (error != null)
             {
                 errorCallback(new PlayFabError { ErrorMessage = error });
                 return;
             }
-            accounts.Add(account);
+            Accounts.Add(account);
             signedInTitle = title;
             resultCallback(new LoginResult());
         }

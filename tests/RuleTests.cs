@@ -54,6 +54,18 @@ public class RuleTests : GameTest
     }
 
     [Fact]
+    public void IdleThornsStayDownOnceTheRunHasEnded()
+    {
+        Start(s => Only(s, "Thorns"));
+        thornsController[] thorns = Object.FindObjectsOfType<thornsController>();
+        float[] ys = thorns.Select(t => t.transform.position.y).ToArray();
+        Messenger.Broadcast("stopGame");
+        FrameLoop.Run(5);
+        Assert.NotEmpty(thorns);
+        Assert.Equal(ys, thorns.Select(t => t.transform.position.y).ToArray());
+    }
+
+    [Fact]
     public void DamagedTowerIsHarmless()
     {
         Start(s => Only(s, "Damaged Tower"));
