@@ -218,7 +218,7 @@ public class JobTests : GameTest
     {
         Start();
         Assert.Equal("https://ads.example.org/towers", scene.server.adUrl);
-        Assert.Contains("TOWERS/" + SystemInfo.deviceUniqueIdentifier, PlayFabClientAPI.Accounts);
+        Assert.Contains(GameScene.TitleId + "/" + SystemInfo.deviceUniqueIdentifier, PlayFabClientAPI.Accounts);
     }
 
     [Fact]
