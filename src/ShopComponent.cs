@@ -124,7 +124,7 @@ public class ShopComponent : MonoBehaviour
     {
         for (int i = 0; i < skins.Length; i++)
         {
-            GameObject pan = (GameObject)Instantiate(panPrefab, scrollViewContent.transform, false);
+            GameObject pan = Instantiate(panPrefab, scrollViewContent.transform, false);
             instPans.Add(pan);
             DrawMenuButton(i);
         }
@@ -137,7 +137,7 @@ public class ShopComponent : MonoBehaviour
     private void DrawMenuButton(int i)
     {
         int index = skins[i].skinIndex;
-        GameObject button = (GameObject)Instantiate(playerButton, instPans[i].transform);
+        GameObject button = Instantiate(playerButton, instPans[i].transform);
         if (skins[i].IsLocked)
         {
             button.GetComponent<Button>().interactable = false;
@@ -175,7 +175,7 @@ public class ShopComponent : MonoBehaviour
     public virtual void DrawLockVidButton(int i)
     {
         int index = skins[i].skinIndex;
-        GameObject lockButton = (GameObject)Instantiate(lockVidButton, buttonList[i].transform);
+        GameObject lockButton = Instantiate(lockVidButton, buttonList[i].transform);
         lockButton.GetComponent<Button>().onClick.AddListener(() => FindObjectOfType<AdsScriptAppodeal>().ShowNonSkippableVideo(index, false));
         lockButton.GetComponent<Button>().onClick.AddListener(() => Click());
 
@@ -193,7 +193,7 @@ public class ShopComponent : MonoBehaviour
     {
         int index = skins[i].skinIndex;
         int price = skins[i].coinPrice;
-        GameObject lockButton = (GameObject)Instantiate(lockCoinButton, buttonList[i].transform);
+        GameObject lockButton = Instantiate(lockCoinButton, buttonList[i].transform);
         lockButton.GetComponent<Button>().onClick.AddListener(() => UnlockByCoins(price,index));
         GameObject t = Instantiate(coinUnlockText, lockButton.transform);
         t.GetComponent<Text>().text = (PlayerGameSettings.Instance.CoinUnlock[i]).ToString() + " Coins";
