@@ -17,13 +17,12 @@ public class AdsScriptAppodeal : MonoBehaviour, INonSkippableVideoAdListener, IB
     {
         Appodeal.disableNetwork("mmedia");
         Appodeal.disableNetwork("inmobi");
-        string appKey = AppId;
 
        Appodeal.disableLocationPermissionCheck();
         Appodeal.setTesting(false); // Only for test devices. Set false before application release
 
         // Initialize Appodeal SDK
-        Appodeal.initialize(appKey, Appodeal.NON_SKIPPABLE_VIDEO | Appodeal.BANNER | Appodeal.INTERSTITIAL);
+        Appodeal.initialize(AppId, Appodeal.NON_SKIPPABLE_VIDEO | Appodeal.BANNER | Appodeal.INTERSTITIAL);
         // Callbacks are registered right after initialize. Every ad result reaches the game only
         // through the listener methods below.
         Appodeal.setNonSkippableVideoCallbacks(this);

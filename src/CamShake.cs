@@ -54,7 +54,7 @@ public class CamShake : MonoBehaviour
         {
             // After a shake the camera eases back every frame until it reaches the rest position
             // exactly.
-            camTransform.position = Vector3.Lerp(camTransform.position, originalPosition, Time.deltaTime * 3f); ;
+            camTransform.position = Vector3.Lerp(camTransform.position, originalPosition, Time.deltaTime * 3f);
         }
     }
 

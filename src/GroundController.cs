@@ -122,7 +122,7 @@ public class GroundController : MonoBehaviour
                 int tempValue = tempNumber + bonuses[i].GetComponentInChildren<BonusController>().dropChance;
                 if (roll >= tempNumber && roll < tempValue)
                 {
-                    var b = Instantiate(bonuses[i], parent);
+                    Instantiate(bonuses[i], parent);
                     break;
                 }
                 tempNumber = tempValue;
@@ -137,7 +137,7 @@ public class GroundController : MonoBehaviour
                 int tempValue = tempNumber + obstacles[i].GetComponentInChildren<ObstacleController>().dropChance;
                 if (roll >= tempNumber && roll < tempValue)
                 {
-                    var o = Instantiate(obstacles[i], parent);
+                    Instantiate(obstacles[i], parent);
                     break;
                 }
                 tempNumber = tempValue;

@@ -97,15 +97,14 @@ public class PlayerController : MonoBehaviour
         // The player is on layer 8 for the whole invincibility and is set back to layer 0
         // afterwards.
         gameObject.layer = 8;
-        float time = invinciblePotionTime;
         float maxInterval = 1f;
         float minInterval = 0.3f;
-        float timer = time;
+        float timer = invinciblePotionTime;
         while (timer > 0)
         {
             // The blink interval shrinks linearly from 1 s to 0.3 s as time runs out. Halfway
             // through, it is 0.65 s.
-            float interval = minInterval + (timer / time) * (maxInterval - minInterval);
+            float interval = minInterval + (timer / invinciblePotionTime) * (maxInterval - minInterval);
             timer -= Time.deltaTime;
             if (timer < 0) timer = 0;
             // The sprite is fully visible in the upper half of each ping-pong cycle and at 0.3

@@ -33,7 +33,7 @@ public class StoneSpawner : MonoBehaviour
 
         if (time > stoneFreq && !firstSpawn && !stopGame)
         {
-            Instantiate(stone, transform.position, Quaternion.identity, transform.parent); ;
+            Instantiate(stone, transform.position, Quaternion.identity, transform.parent);
             time = 0;
         }       
     }
