@@ -24,7 +24,7 @@ public class PlayFabLogin : MonoBehaviour
     /// </summary>
     private void OnLoginSuccess(LoginResult result)
     {
-        server.getAdUrlFromServer1();
+        server.getAdUrlFromServer();
     }
 
     private void OnLoginFailure(PlayFabError error)

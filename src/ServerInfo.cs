@@ -10,7 +10,7 @@ public class ServerInfo : MonoBehaviour
 {
     [HideInInspector] public string adUrl;
 
-    public void getAdUrlFromServer1()
+    public void getAdUrlFromServer()
     {
         var request = new GetTitleDataRequest { Keys = new List<string> { "adUrl" } };
         PlayFabClientAPI.GetTitleData(request, OnTitleData, OnError);
