@@ -5,8 +5,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>One test a job of the game, played through the scene the start builds.</summary>
-public class JobTests : GameTest
+/// <summary>One test per feature of the game, played through the scene the start builds.</summary>
+public class FeatureTests : GameTest
 {
     [Fact]
     public void FirstStartCopiesTheDefaultsAndLaterStartsLoadTheSavedFile()
